@@ -52,6 +52,23 @@ namespace UnityEngine
 
         public static void RunFrame()
         {
+            StartScripts();
+            Broadcast("FixedUpdate");
+            Physics.Step();
+            Broadcast("Update");
+            Broadcast("LateUpdate");
+            Input.pressed.Clear();
+            if (pendingLoad is int buildIndex)
+            {
+                pendingLoad = null;
+                Unload(false);
+                Load(buildIndex);
+            }
+        }
+
+        /// <summary>Awake, then Start, for the scripts of active objects that have not had them.</summary>
+        private static void StartScripts()
+        {
             List<MonoBehaviour> scripts = Scripts();
             foreach (MonoBehaviour script in scripts)
             {
@@ -68,17 +85,6 @@ namespace UnityEngine
                     script.started = true;
                     Call(script, "Start");
                 }
-            }
-            Broadcast("FixedUpdate");
-            Physics.Step();
-            Broadcast("Update");
-            Broadcast("LateUpdate");
-            Input.pressed.Clear();
-            if (pendingLoad is int buildIndex)
-            {
-                pendingLoad = null;
-                Unload(false);
-                Load(buildIndex);
             }
         }
 
@@ -97,6 +103,7 @@ namespace UnityEngine
         {
             activeScene = buildIndex;
             builders[buildIndex]();
+            StartScripts();
         }
 
         private static List<MonoBehaviour> Scripts()
