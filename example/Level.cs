@@ -18,6 +18,7 @@ public class Level
 
     public static Level Current { get; private set; }
 
+    public GameObject Master;
     public GameObject Player;
     public MouseLook Look;
     public GameObject Cube;
@@ -26,6 +27,8 @@ public class Level
     public ActivationController Pad;
     public GameObject Door;
     public ActivationController Switch;
+    public GameObject SwitchButton;
+    public GameObject Shadow;
     public GameObject Platform;
     public GameObject[] Toggled;
     public MeshRenderer[] Lights;
@@ -38,9 +41,9 @@ public class Level
 
     private Level()
     {
-        GameObject master = Make("GameMaster", null, 0, 0, 0);
-        master.tag = "GameMaster";
-        master.AddComponent<GameMaster>().lastCheckpoint = new Vector3(2, 1, 0);
+        Master = Make("GameMaster", null, 0, 0, 0);
+        Master.tag = "GameMaster";
+        Master.AddComponent<GameMaster>().lastCheckpoint = new Vector3(2, 1, 0);
 
         Solid(Make("FloorA", null, 15, -0.5f, 0), FloorLayer, 40, 1, 8);
         Solid(Make("FloorB", null, 50, -0.5f, 0), FloorLayer, 24, 1, 8);
@@ -119,14 +122,15 @@ public class Level
         GameObject switchBox = Make("Switch", null, 24, 1.5f, 2);
         switchBox.AddComponent<InteractableController>().Col = Solid(switchBox, InteractableLayer, 1, 1, 0.4f);
         Switch = Controller(switchBox);
-        GameObject switchButton = Make("SwitchButton", switchBox.transform, 0, 0, -0.3f);
-        switchButton.AddComponent<InteractableController>().Col = Solid(switchButton, InteractableLayer, 0.4f, 0.4f, 0.2f);
+        SwitchButton = Make("SwitchButton", switchBox.transform, 0, 0, -0.3f);
+        SwitchButton.AddComponent<InteractableController>().Col = Solid(SwitchButton, InteractableLayer, 0.4f, 0.4f, 0.2f);
         OtherButton other = switchBox.AddComponent<OtherButton>();
-        Set(other, "button", switchButton);
+        Set(other, "button", SwitchButton);
         Set(other, "buttonPositionA", new Vector3(0, 0, -0.3f));
         Set(other, "buttonPositionB", new Vector3(0, 0, -0.1f));
         Set(other, "AC", Switch);
-        Set(other, "buttonShadow", Make("ButtonShadow", switchBox.transform, 0, 0, -0.25f));
+        Shadow = Make("ButtonShadow", switchBox.transform, 0, 0, -0.25f);
+        Set(other, "buttonShadow", Shadow);
         GameObject switchLight = Make("SwitchLight", null, 24, 4, 2);
         Render(switchLight, "None");
         switchLight.AddComponent<LightScript>().AC = Switch;

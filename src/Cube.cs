@@ -277,9 +277,7 @@ public class Cube : MonoBehaviour
                 {
                     for (int i = 1; i < temp; i++)
                     {
-                        // Rounding is not applied here, so these keys can differ from keys built
-                        // by rounding.
-                        float templerp = outerbound + (i / 10f);
+                        float templerp = Mathf.Round((outerbound + (i / 10f)) * 10.0f) / 10.0f;
 
                         float lerp = Mathf.InverseLerp(outerbound, PhysicPos, templerp);
 
