@@ -111,10 +111,11 @@ namespace UnityEngine
         private static bool Cast(Vector3 origin, Vector3 extents, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = default;
+            Vector3 unit = direction.normalized;
             foreach (Collider c in Colliders())
             {
                 if (LayerMask.Selects(layerMask, c.gameObject.layer)
-                    && Enter(origin, direction.normalized, c.center, c.halfExtents + extents, out float t)
+                    && Enter(origin, unit, c.center, c.halfExtents + extents, out float t)
                     && t <= maxDistance && (hitInfo.collider == null || t < hitInfo.distance))
                 {
                     hitInfo = new RaycastHit { collider = c, distance = t };
