@@ -335,8 +335,8 @@ public class Cube : MonoBehaviour
                 bool Completed = false;
 
                 // When the player moves more than 0.1 in one step, every skipped key is filled by
-                // interpolating between the previous and current pose.
-                if (position != Lastroundedpos)
+                // interpolating between the previous and current pose, if the previous one was recorded.
+                if (position != Lastroundedpos && memory.ContainsKey(Lastroundedpos))
                 {
 
                     float current = Lastroundedpos;

@@ -218,6 +218,22 @@ public class LevelTests
     }
 
     [Fact]
+    public void CubePickedUpBelowTheRecordedRangeIsRecordedWhenCarriedIntoIt()
+    {
+        // Carried back below x 0, dropped, and picked up again further back, where nothing is recorded.
+        Play(PickUp);
+        Play("19 -1 0 0 0", "1 0 0 0 0 E", "2 -1 0 0 0", "15 0 0 0 -1", "1 0 0 0 0 E", "15 0 0 0 1");
+        Assert.True(Held && level.Player.transform.position.x < -1f);
+
+        Play("10 1 0 0 0");
+        Assert.True(Held);
+        Assert.Equal(level.Player.transform.position.x, level.Cube.transform.position.x, 2);
+
+        Play("1 0 0 0 0 E", "3 -1 0 0 0");
+        Assert.Equal(level.Player.transform.position.x, level.Ghost.transform.position.x, 2);
+    }
+
+    [Fact]
     public void SwitchShadowShowsOnlyWhileAimedAt()
     {
         Play("92 1 0 0 0", "1 0 0 0 0");
