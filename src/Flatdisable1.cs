@@ -9,7 +9,7 @@ public class Flatdisable1 : MonoBehaviour
     {
         // Switches every entry together, so the parent is also turned off and its Update stops
         // running.
-        children = this.gameObject.GetComponentsInChildren<GameObject>();
+        children = System.Array.ConvertAll(this.gameObject.GetComponentsInChildren<Transform>(), child => child.gameObject);
     }
 
     

@@ -116,9 +116,13 @@ namespace UnityEngine
             return default;
         }
 
-        /// <summary>Over the active objects of this tree, itself first; for T = GameObject each object counts.</summary>
+        /// <summary>Over the active objects of this tree, itself first; T must be a component type.</summary>
         public T[] GetComponentsInChildren<T>()
         {
+            if (!typeof(Component).IsAssignableFrom(typeof(T)))
+            {
+                throw new ArgumentException(typeof(T).Name + " is not a component type");
+            }
             List<T> found = new List<T>();
             Collect(this, found);
             return found.ToArray();
@@ -129,10 +133,6 @@ namespace UnityEngine
             if (!obj.activeInHierarchy)
             {
                 return;
-            }
-            if (obj is T self)
-            {
-                found.Add(self);
             }
             foreach (Component component in obj.components)
             {
