@@ -7,8 +7,8 @@ public class GameMaster : MonoBehaviour
     public Vector3 lastCheckpoint;
 
     /// <summary>
-    /// Keeps one GameMaster across reloads so lastCheckpoint survives; a later copy destroys
-    /// itself.
+    /// Keeps one GameMaster across reloads so lastCheckpoint survives; a later copy turns itself
+    /// off at once, so tag lookups find only the kept one, and destroys itself.
     /// </summary>
     void Awake()
     {
@@ -19,6 +19,7 @@ public class GameMaster : MonoBehaviour
         }
         else
         {
+            this.gameObject.SetActive(false);
             Destroy(this.gameObject);
         }
     }
