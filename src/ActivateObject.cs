@@ -82,9 +82,9 @@ public class ActivateObject : MonoBehaviour
                 {
 
                     // Moving backward into an activation rebuilds the height from the stored node:
-                    // stored y plus (current x minus activation x) times MoveSpeed, so with y 1,
-                    // offset -2 and speed 0.5 the height is 0.
-                    float velocity_TimeDifference = player.transform.position.x - memory[MemInstance].activationPoint;
+                    // stored y plus (previous x minus activation x) times MoveSpeed, so with y 1,
+                    // offset -2 and speed 0.5 the height is 0; this frame's x change is added below.
+                    float velocity_TimeDifference = lasttime - memory[MemInstance].activationPoint;
 
                     unclampedPosition = memory[MemInstance].unclampledPosition + (velocity_TimeDifference * MoveSpeed);
                     

@@ -16,6 +16,8 @@ public class Button : MonoBehaviour
 
     private ActivationController Ac;
 
+    private int cubesOnButton;
+
 
     void Start()
     {
@@ -32,6 +34,7 @@ public class Button : MonoBehaviour
     {
         if(other.tag == "Cube")
         {
+            cubesOnButton++;
             isactive = true;
             Ac.Activated = true;
             // The pressed state shows the off material; on exit the on material returns.
@@ -42,12 +45,11 @@ public class Button : MonoBehaviour
     
     private void OnTriggerExit(Collider other) 
     {
-        if(other.tag == "Cube")
+        // Only the last cube leaving releases the button.
+        if(other.tag == "Cube" && --cubesOnButton == 0)
         {
             mesh.material = on;
             isactive = false;
-            // A second cube leaving clears the flag even if another cube still lies on the
-            // trigger.
             Ac.Activated = false;
             
         }

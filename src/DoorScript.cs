@@ -77,7 +77,7 @@ public class DoorScript : MonoBehaviour
                 else if (velocityX < 0) 
                 {
 
-                    float velocity_TimeDifference = player.transform.position.x - memory[MemInstance].activationPoint;
+                    float velocity_TimeDifference = lasttime - memory[MemInstance].activationPoint;
 
                     unclampedPosition = memory[MemInstance].unclampledPosition + (velocity_TimeDifference * MoveSpeed);
                     
