@@ -42,7 +42,6 @@ public class ActivateObject : MonoBehaviour
         // index 0 always find a node.
         memory[0] = new MemNode(0, DownY);
         player = GameObject.FindGameObjectWithTag("Player");
-        Vector3 localposition = this.transform.localPosition;
     }
 
     void LateUpdate()

@@ -43,7 +43,6 @@ public class DoorScript : MonoBehaviour
         memory = new Dictionary<int, MemNode>();
         memory[0] = new MemNode(0, DownY);
         player = GameObject.FindGameObjectWithTag("Player");
-        Vector3 localposition = this.transform.localPosition;
     }
 
     // Update is called once per frame
