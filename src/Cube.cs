@@ -160,7 +160,7 @@ public class Cube : MonoBehaviour
 
         rb = GetComponent<Rigidbody>();
 
-        float vect = rangeMIN;
+        float key = rangeMIN;
         bool complete = false;
 
         memory = new Dictionary<float, MemNode>();
@@ -169,17 +169,17 @@ public class Cube : MonoBehaviour
         // start pose, so replay lookups inside the range find a node.
         while (!complete)
         {
-            memory.Add(vect, new MemNode(transform.position, transform.rotation, false, 0));
+            memory.Add(key, new MemNode(transform.position, transform.rotation, false, 0));
 
-            if (vect >= rangeMAX)
+            if (key >= rangeMAX)
             {
                 complete = true;
             }
 
-            vect += .1f;
+            key += .1f;
             // Rounding each step stops float drift such as 0.30000001 from creating keys that
             // later rounded lookups never match.
-            vect = Mathf.Round(vect * 10.0f) / 10.0f;
+            key = Mathf.Round(key * 10.0f) / 10.0f;
         }
 
 
@@ -194,9 +194,7 @@ public class Cube : MonoBehaviour
 
         
 
-        bool didallready;
-
-        didallready = false;
+        bool didallready = false;
 
 
         if (IC.IsActivated && !IsCubeHeld)
@@ -269,17 +267,17 @@ public class Cube : MonoBehaviour
 
                 // Number of 0.1 steps the physics step covered; for outerbound 2.0 and PhysicPos
                 // 2.4 this is 4, so keys 2.1, 2.2 and 2.3 are interpolated.
-                int temp = Mathf.RoundToInt((PhysicPos - outerbound) * 10f);
+                int stepCount = Mathf.RoundToInt((PhysicPos - outerbound) * 10f);
 
                 memory[PhysicPos] = new MemNode(transform.position, transform.rotation, true, PhysicVelocity);
 
-                if (temp > 1)
+                if (stepCount > 1)
                 {
-                    for (int i = 1; i < temp; i++)
+                    for (int i = 1; i < stepCount; i++)
                     {
-                        float templerp = Mathf.Round((outerbound + (i / 10f)) * 10.0f) / 10.0f;
+                        float key = Mathf.Round((outerbound + (i / 10f)) * 10.0f) / 10.0f;
 
-                        float lerp = Mathf.InverseLerp(outerbound, PhysicPos, templerp);
+                        float lerp = Mathf.InverseLerp(outerbound, PhysicPos, key);
 
                         Vector3 Lerpvec = Vector3.Lerp(memory[outerbound].position, memory[PhysicPos].position, lerp);
 
@@ -289,7 +287,7 @@ public class Cube : MonoBehaviour
 
                         QuatLerp = new Quaternion(Mathf.Round(QuatLerp.x * 100.0f) / 100.0f, Mathf.Round(QuatLerp.y * 100.0f) / 100.0f, Mathf.Round(QuatLerp.z * 100.0f) / 100.0f, Mathf.Round(QuatLerp.w * 100.0f) / 100.0f);
 
-                        memory[templerp] = new MemNode(Lerpvec, QuatLerp, true, 0);
+                        memory[key] = new MemNode(Lerpvec, QuatLerp, true, 0);
                     }
                 }
 
