@@ -113,13 +113,11 @@ public class Cube : MonoBehaviour
 
 
     [SerializeField] private float EarliestMemnode;
-    private Rigidbody rb;
 
     [SerializeField] private GameObject ghostCube;
     private GameObject[] ghostsCubes;
     private bool Ghosting;
     private BoxCollider bc;
-    private Collider Cubecollider;
 
     [SerializeField] private GameObject fakeplayer;
 
@@ -144,11 +142,10 @@ public class Cube : MonoBehaviour
         // Assumes the renderer has at least two materials; the second one carries the outline.
         outline = rend.materials[1];
         outerbound = rangeMIN;
-        Cubecollider = GetComponent<BoxCollider>();
         bc = GetComponent<BoxCollider>();
 
         // The held cube must not push against the player's own controller.
-        Physics.IgnoreCollision(Cubecollider, player.GetComponent<CharacterController>(), true);
+        Physics.IgnoreCollision(bc, player.GetComponent<CharacterController>(), true);
 
         
         IC = this.gameObject.GetComponent<InteractableController>();
@@ -156,9 +153,6 @@ public class Cube : MonoBehaviour
         PickupConstraint = GetComponent<ParentConstraint>();
         RB = GetComponent<Rigidbody>();
         ML = cam.GetComponent<MouseLook>();
-
-
-        rb = GetComponent<Rigidbody>();
 
         float key = rangeMIN;
         bool complete = false;
@@ -445,7 +439,7 @@ public class Cube : MonoBehaviour
                     
                     // The velocity is applied now and the reached pose is stored next FixedUpdate
                     // through PhysicsDid.
-                    rb.velocity = new Vector3(0, PhysicVelocity * DeltaPos, 0);
+                    RB.velocity = new Vector3(0, PhysicVelocity * DeltaPos, 0);
 
 
                     PhysicsDid = true;
